@@ -44,8 +44,8 @@ public class ChickenFlyer : MonoBehaviour {
         headF.force = Vector2.zero;
         headF.torque = 0.0f;
         var bodyF = logic.body.GetComponent<ConstantForce2D>();
-        headF.force = Vector2.zero;
-        headF.torque = 0.0f;
+        bodyF.force = Vector2.zero;
+        bodyF.torque = 0.0f;
         var sjt2D = chicken.GetComponentInChildren<SpringJoint2D>();
         sjt2D.frequency = 1.5f;
 
@@ -95,8 +95,8 @@ public class ChickenFlyer : MonoBehaviour {
         headF.force = up * 10.0f;
         headF.torque = 0.0f;
         var bodyF = logic.body.GetComponent<ConstantForce2D>();
-        headF.force = up * 3.0f;
-        headF.torque = 0.0f;
+        bodyF.force = up * 3.0f;
+        bodyF.torque = 0.0f;
 
         Invoke("DestroyThis", 3.0f);
     }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using PongoEnums;
 
 /// <summary>
 /// Chicken with three hit zones. It deals damage only while its player is aggressive.
@@ -41,12 +42,11 @@ public class ChickenLogic : GenericLogic
                 print(string.Format("Chicken: thispart:{0} otherpart:{1}", thisPart.bodyPart, otherPart.bodyPart));
             }
 
-            // Head -> Other egg / ass
+            // Head -> Other ass
             if (thisPart.bodyPart == BodyPart.Head)
             {
-                // A head hit on an egg or an ass damages that part's player by 1, then Killed is
-                // called here.
-                if (otherPart.bodyPart == BodyPart.Egg || otherPart.bodyPart == BodyPart.Ass)
+                // A head hit on an ass damages that part's player by 1, then Killed is called here.
+                if (otherPart.bodyPart == BodyPart.Ass)
                 {
                     // Only the other side's invincibility blocks the hit; this chicken's own
                     // invincibility doesn't matter.

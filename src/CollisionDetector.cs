@@ -1,4 +1,5 @@
 using UnityEngine;
+using PongoEnums;
 
 public class CollisionDetector : MonoBehaviour
 {

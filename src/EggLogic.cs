@@ -1,4 +1,5 @@
 using UnityEngine;
+using PongoEnums;
 
 /// <summary>
 /// Egg hit zone. It damages a chicken's ass or another egg only while its player is aggressive.

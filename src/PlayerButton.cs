@@ -77,8 +77,9 @@ public class PlayerButton : MonoBehaviour
         playerNumber = number;
 
         joinImage.enabled = false;
-        // Leaves the button with no listener; only the colour shows the slot is taken.
+        // A tap on the taken slot cancels it; the colour shows the slot is taken.
         button.onClick.RemoveAllListeners();
+        button.onClick.AddListener(Cancel);
         Color c = StaticSettings.SkinSettings.GetColor(playerNumber);
         buttonImage.color = c;
     }
