@@ -189,7 +189,8 @@ public class Scene
     }
 
     /// <summary>
-    /// A root is made inactive, so that its fields are set before Awake.
+    /// A root is made inactive, so that its fields are set before Awake. A prefab stays so: an
+    /// asset that gets no messages, while its copies are active.
     /// </summary>
     static GameObject Make(string name, Transform parent = null, float x = 0, float y = 0)
     {

@@ -31,8 +31,11 @@ namespace UnityEngine
 
         public void Play()
         {
+            if (!isPlaying)
+            {
+                Speak(clip);
+            }
             isPlaying = true;
-            Speak(clip);
         }
 
         public void Stop() { isPlaying = false; }
