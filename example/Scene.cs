@@ -131,7 +131,6 @@ public class Scene
         var logic = egg.AddComponent<EggLogic>();
         logic.eggColliderObject = egg;
         logic.crackPicture = Make("Crack", egg.transform);
-        logic.crackPicture.AddComponent<SpriteRenderer>();
         logic.crackPicture.SetActive(false);
         egg.AddComponent<EggControl>();
         egg.AddComponent<ExplodeOnDeath>();
@@ -166,7 +165,6 @@ public class Scene
         logic.ass = Part(chicken, "Ass", -0.5f);
 
         logic.bodyGraphics = Make("BodyGraphics", logic.body.transform).transform;
-        logic.bodyGraphics.gameObject.AddComponent<SpriteRenderer>();
         logic.leftWing = Make("LeftWing", logic.body.transform, -0.3f, 0).transform;
         logic.rightWing = Make("RightWing", logic.body.transform, 0.3f, 0).transform;
         var flap = logic.body.AddComponent<DashWingFlap>();
@@ -174,7 +172,6 @@ public class Scene
         flap.foot2 = Make("Foot2", logic.body.transform, 0.15f, -0.3f).transform;
         flap.foot1MinRot = flap.foot2MinRot = -30;
         flap.foot1MaxRot = flap.foot2MaxRot = 30;
-        flap.footTravel = Curve(0, 0, 1, 1);
         flap.footScale = Curve(0, 0, 0.5f, 1, 1, 0);
         flap.footSwing = Curve(0, 0, 0.5f, 1, 1, 0);
         return chicken;
