@@ -52,7 +52,7 @@ public class EggLogic : GenericLogic
                     Events.EventManager.Trigger("OnPlayerDamage", otherPart.generic.currentPlayer.playerInput.playerNumber, 1.0f);
                     Events.EventManager.Trigger("OnPlayerDamage", currentPlayer.playerInput.playerNumber, 1.0f);
                     Killed();
-                    Killed();
+                    ((EggLogic) otherPart.generic).Killed();
                 }
             }
         }

@@ -51,7 +51,7 @@ public class StartCountDown : MonoBehaviour
 		if (activeNumber > -2)
 		{
 
-			if (Time.time > startTime + (activeNumber == -1 ? durationOfLast : durationOfOne))
+			if (Time.time >= startTime + (activeNumber == -1 ? durationOfLast : durationOfOne))
 			{
 				activeNumber--;
 				startTime = Time.time;
