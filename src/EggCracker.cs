@@ -7,7 +7,7 @@ using UnityEngine;
 public class EggCracker : MonoBehaviour
 {
 
-    Transform _TCache; // Egg
+    Transform eggCache; // Egg
     Transform chickenCache; // Chicken
 
     GameObject _crackPicture;
@@ -31,10 +31,10 @@ public class EggCracker : MonoBehaviour
         chickenCache = newChicken.transform;
         chickenCache.position = new Vector3(1000.0f, 1000.0f, 1000.0f); // To start somewhere tucked away.
         startTime = Time.time;
-        _TCache = egg.transform;
+        eggCache = egg.transform;
 
         // Stop parenting to walkingplane
-        _TCache.parent = null;
+        eggCache.parent = null;
 
         // Get the crack picture
         _crackPicture = egg.GetComponent<EggLogic>().crackPicture;
@@ -126,7 +126,7 @@ public class EggCracker : MonoBehaviour
         // Move scales.
         float t = Time.time - startTime;
         // Scales follow seconds since Init in every state.
-        _TCache.localScale = Vector3.one * StaticSettings.SkinSettings.EggCrackEggScale.Evaluate(t);
+        eggCache.localScale = Vector3.one * StaticSettings.SkinSettings.EggCrackEggScale.Evaluate(t);
         // Guards against the chicken object having been destroyed in the meantime.
         if (chickenCache != null)
         {
