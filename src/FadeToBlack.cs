@@ -40,7 +40,7 @@ public class FadeToBlack : MonoBehaviour {
                 if (alpha >= 1.2f)
                 {
                     fadeToBlack = false;
-                    IsCompletelyOpaque();
+                    OnCompletelyOpaque();
                 }
             }
             else
@@ -78,7 +78,7 @@ public class FadeToBlack : MonoBehaviour {
         }
     }
 
-    void IsCompletelyOpaque()
+    void OnCompletelyOpaque()
     {
         // Start/stop the game
         if (gameStarting)
