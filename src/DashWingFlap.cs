@@ -98,13 +98,13 @@ public class DashWingFlap : MonoBehaviour {
         {
             // Wing curve time is absolute time warped by sin squared. For example, t = 1.57 gives
             // about 2.57.
-            float scl = Time.time * 1.0f;
-            scl += Mathf.Sin(scl) * Mathf.Sin(scl);
+            float wingTime = Time.time;
+            wingTime += Mathf.Sin(wingTime) * Mathf.Sin(wingTime);
 
             // Wings
             if (dashEndTime > Time.time)
             {
-                float angle = StaticSettings.SkinSettings.LayEggWingAngle.Evaluate(scl);
+                float angle = StaticSettings.SkinSettings.LayEggWingAngle.Evaluate(wingTime);
                 logic.rightWing.localEulerAngles = new Vector3(0.0f, 0.0f, angle);
                 logic.leftWing.localEulerAngles = new Vector3(0.0f, 0.0f, 360.0f - angle);
 
@@ -133,7 +133,7 @@ public class DashWingFlap : MonoBehaviour {
 
                 // Wings
                 float angle = Mathf.Lerp(
-                    StaticSettings.SkinSettings.LayEggWingAngle.Evaluate(scl),
+                    StaticSettings.SkinSettings.LayEggWingAngle.Evaluate(wingTime),
                     StaticSettings.SkinSettings.LayEggWingAngle.Evaluate(0.0f), 
                     transitionTime);
                 logic.rightWing.localEulerAngles = new Vector3(0.0f, 0.0f, angle);
