@@ -46,8 +46,7 @@ public class ChickenFlyer : MonoBehaviour {
         var bodyF = logic.body.GetComponent<ConstantForce2D>();
         bodyF.force = Vector2.zero;
         bodyF.torque = 0.0f;
-        var sjt2D = chicken.GetComponentInChildren<SpringJoint2D>();
-        sjt2D.frequency = 1.5f;
+        chicken.GetComponentInChildren<SpringJoint2D>().frequency = 1.5f;
 
         // Sorting layer - move above everything.
         foreach (var sr in GetComponentsInChildren<SpriteRenderer>())

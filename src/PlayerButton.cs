@@ -80,8 +80,7 @@ public class PlayerButton : MonoBehaviour
         // A tap on the taken slot cancels it; the colour shows the slot is taken.
         button.onClick.RemoveAllListeners();
         button.onClick.AddListener(Cancel);
-        Color c = StaticSettings.SkinSettings.GetColor(playerNumber);
-        buttonImage.color = c;
+        buttonImage.color = StaticSettings.SkinSettings.GetColor(playerNumber);
     }
     public void Join()
     {
@@ -105,8 +104,7 @@ public class PlayerButton : MonoBehaviour
         {
             acceptHover = true;
             var callback = (UnityAction) parameters[1];
-            Color c = StaticSettings.SkinSettings.GetColor(this.playerNumber);
-            buttonImage.color = c;
+            buttonImage.color = StaticSettings.SkinSettings.GetColor(this.playerNumber);
             button.onClick.RemoveAllListeners();
             button.onClick.AddListener(callback);
             joinImage.enabled = false;
